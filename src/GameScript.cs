@@ -85,8 +85,8 @@ public class GameScript : MonoBehaviour {
 			break;
 		case GameState.ROUNDEND:
 			Time.timeScale = 0;
-			// Round was already incremented in GAMEON before this comparison.
-			if(Round == MaxRounds)
+			// Round was already incremented in GAMEON, so it passes MaxRounds after the last round.
+			if(Round > MaxRounds)
 			{
 				State = GameState.GAMEEND;
 			}
