@@ -23,9 +23,10 @@ while (!Application.quit && (line = Console.ReadLine()) != null) {
 static void Show() {
 	Console.WriteLine("== " + Application.loadedLevelName);
 	foreach (GameObject o in Engine.objects.Where(o => o.activeInHierarchy)) {
+		Text text = o.GetComponent<Text>();
 		CowLogic cow = o.GetComponent<CowLogic>();
-		if (o.GetComponent<Text>() != null)
-			Console.WriteLine(o.name + ": " + o.GetComponent<Text>().text);
+		if (text != null)
+			Console.WriteLine(o.name + ": " + text.text);
 		else if (cow != null)
 			Console.WriteLine($"cow {o.transform.position} {cow.currentState} cowstate {cow.anim.GetInteger("cowstate")} clip {cow.audio.clip?.name}");
 		else if (o.name == "saucer" || o.name == "camera")

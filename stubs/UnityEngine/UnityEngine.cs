@@ -83,8 +83,7 @@ namespace UnityEngine {
 	public class Component : Object {
 		public GameObject gameObject;
 		public Transform transform => gameObject.transform;
-		public AudioSource audio => GetComponent<AudioSource>();
-		public T GetComponent<T>() => gameObject.GetComponent<T>();
+		public AudioSource audio => gameObject.GetComponent<AudioSource>();
 	}
 
 	public class Transform : Component {
@@ -121,9 +120,8 @@ namespace UnityEngine {
 
 	public class AudioSource : Component {
 		public AudioClip clip;
-		public bool isPlaying;
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public class Animator : Component {
