@@ -106,7 +106,7 @@ public class JobTests {
 			Assert.Equal(-4, c.transform.position.y);
 			Assert.InRange(Mathf.Abs(c.transform.position.x), 3, 5);
 		});
-		Assert.Equal(3, Cows().Count(c => c.transform.position.x < 0) - 2);
+		Assert.Equal(3 + 2, Cows().Count(c => c.transform.position.x < 0));
 		spawner.SpawnCow();
 		Assert.Equal(spawner.transform.position, Cows().Last().transform.position);
 	}
