@@ -186,7 +186,7 @@ public class CowLogic : MonoBehaviour {
 
 
 		Vector3 rotVector = transform.rotation.eulerAngles;
-		float rotZ = rotVector.z;
+		float rotZ = rotVector.z > 180f ? rotVector.z - 360f : rotVector.z;
 
 		// A tilt over 1 degree, such as from the beam's torque, starts Panicking. The state check
 		// stops this from restarting the timer and audio every frame.
@@ -211,7 +211,7 @@ public class CowLogic : MonoBehaviour {
 		
 
 			List<int> connStates = stateConnDict[(int)currentState];
-			int randomIndex = (int)Random.Range(0f,connStates.Count-1f);
+			int randomIndex = Random.Range(0,connStates.Count);
 			CowState newState = (CowState)connStates[randomIndex];
 			initState(newState);
 

@@ -145,6 +145,7 @@ namespace UnityEngine {
 		static System.Random random = new System.Random();
 		public static float value => (float)random.NextDouble();
 		public static float Range(float min, float max) => min + value * (max - min);
+		public static int Range(int min, int max) => random.Next(min, max);
 	}
 
 	public static class Mathf {
