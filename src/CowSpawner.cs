@@ -23,7 +23,7 @@ public class CowSpawner : MonoBehaviour {
 	}
 
 	public void SpawnCow(){
-		GameObject go = (GameObject)Instantiate (spawnObject, this.transform.position, transform.rotation);
+		Instantiate (spawnObject, this.transform.position, transform.rotation);
 	}
 
 	public void SpawnCows(int amount)
@@ -31,7 +31,7 @@ public class CowSpawner : MonoBehaviour {
 		for ( int i = 0 ; i < amount ; i ++) {
 			// Each cow gets a random x offset within ±1 of the spawner, with y unchanged.
 			Vector2 pos = new Vector2(this.transform.position.x+Random.Range(-1f,1f),this.transform.position.y);
-			GameObject go = (GameObject)Instantiate (spawnObject, pos, transform.rotation);
+			Instantiate (spawnObject, pos, transform.rotation);
 		}
 	}
 }
