@@ -13,8 +13,7 @@ public class CameraMovement : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		Vector2 newPos = transform.position;
-		newPos = Follow.transform.position;
+		Vector2 newPos = Follow.position;
 
 		if(newPos.x < MinPos.x)
 		{
